@@ -402,6 +402,12 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
   public void ShowSplashAd()
   {
+    if (!ISOPENAD)
+    {
+      return;
+    }
+
+    ATSDKManager.Get.splashScenes.showSplashAd();
   }
 
   private static bool IsInitDayLookAdSumNum = false;
@@ -412,10 +418,10 @@ public class AdManager : UnityDoDesSingle<AdManager>
     var DayLookAdSumNum = GameDataManager.Get.GameDataModel.DayLookAdSumNum;
     try
     {
-      // A day change reported by IsSameData zeroes the server count. If parsing fails, the locally
+      // A new day (IsSameData false) zeroes the server count. If parsing fails, the locally
       // stored count is kept and still uploaded.
       DayLookAdSumNum = int.Parse(jsonData["TodayAdNumber"].ToString());
-      if (GameDataManager.Get.IsSameData)
+      if (!GameDataManager.Get.IsSameData)
       {
         DayLookAdSumNum = 0;
       }
@@ -468,8 +474,8 @@ public class AdManager : UnityDoDesSingle<AdManager>
     // ignored. Every early exit after this point must clear it again, or reward ads stay blocked.
     isBeReawrd = true;
     RewardAction = action;
-    // The check uses '>', so a player at exactly EveryDayMaxAdNum still gets one more video.
-    if (GameDataManager.Get.GameDataModel.DayLookAdSumNum > GameManager.EveryDayMaxAdNum)
+    // A player who has watched EveryDayMaxAdNum videos today gets no more.
+    if (GameDataManager.Get.GameDataModel.DayLookAdSumNum >= GameManager.EveryDayMaxAdNum)
     {
       isBeReawrd = false;
       Tooltip.ShowTooltip("今日广告次数已用完！");
@@ -873,13 +879,12 @@ public class AdManager : UnityDoDesSingle<AdManager>
   {
     if (activeTime == -1)
     {
-      // The day key is year*365 + day of year. It is only roughly monotonic: 31 Dec of a leap year
-      // (day 366) and 1 Jan of the next year give consecutive keys.
-      activeTime = DateTime.Now.Year * 365 + DateTime.Now.DayOfYear;
+      // The day key counts days from a fixed date, so consecutive days always give consecutive keys.
+      activeTime = (DateTime.Today - new DateTime(2000, 1, 1)).Days;
     }
     else
     {
-      var now = DateTime.Now.Year * 365 + DateTime.Now.DayOfYear;
+      var now = (DateTime.Today - new DateTime(2000, 1, 1)).Days;
       // Only a launch on the next day counts. activeTime is never updated after it is first
       // stored.
       if (now - activeTime == 1)
@@ -960,8 +965,12 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
   void InitDownLoadTaskConfig()
   {
-    DownLoadTaskList = new List<Action>();
-
+    DownLoadTaskList = new List<Action>()
+    {
+      () => DownLoadTaskTool.Get.ShowTask(AdPlatform.Csj),
+      () => DownLoadTaskTool.Get.ShowTask(AdPlatform.Ylb),
+      () => DownLoadTaskTool.Get.ShowTask(AdPlatform.OneWay)
+    };
 
     downLoadTaskSwitchList = new List<bool>()
     {

@@ -150,6 +150,7 @@ public class GatherCore:CoreBase
     /// Clears all of the day's progress, including the wave, the grid and the speed-up count, and
     /// uploads the result. The flag lets InitGameData repeat the reset if save data arrives later.
     /// </summary>
+    [DailyReset]
     public static void DailyReset()
     {
         GameCoreDataModel = new GameCoreDataModel();
@@ -418,7 +419,8 @@ public class GatherCore:CoreBase
     public void GetAll()
     {
         Debug.Log("获取所有能量");
-        for (int i = 0; i < _gridItems.Length-1; i++)
+        // Stops once the last item has set the next wave and the grid is gone.
+        for (int i = 0; i < _gridItems.Length && GameCoreDataModel.GatherDataModel.gridItemEnums != null; i++)
         {
             Get(i);
             _gridItems[i].Init(GridItemEnum.Null);

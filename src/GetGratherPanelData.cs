@@ -1,0 +1,6 @@
+using UI;
+
+public class GetGratherPanelData : BaseUIData
+{
+    public GridItemEnum GridItemEnum;
+}

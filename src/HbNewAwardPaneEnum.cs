@@ -1,0 +1,4 @@
+public enum HbNewAwardPaneEnum
+{
+    Surprise
+}

@@ -1,0 +1,5 @@
+public class TaskArgs
+{
+    public string sign;
+    public int amount;
+}

@@ -1,0 +1,9 @@
+namespace UI
+{
+    /// <summary>
+    /// What a panel is opened with.
+    /// </summary>
+    public class BaseUIData
+    {
+    }
+}

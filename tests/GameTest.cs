@@ -60,6 +60,19 @@ public abstract class GameTest : IDisposable
         } while (DateTime.Now < end);
     }
 
+    /// <summary>
+    /// Frames until the condition holds, for at most five seconds.
+    /// </summary>
+    protected static void RunUntil(Func<bool> condition)
+    {
+        var end = DateTime.Now.AddSeconds(5);
+        while (!condition() && DateTime.Now < end)
+        {
+            Run(0);
+        }
+        Assert.True(condition());
+    }
+
     protected static void Tap(string name, int n = 0)
     {
         Assert.StartsWith("tapped", HomeScene.Click(name, n));
@@ -71,5 +84,7 @@ public abstract class GameTest : IDisposable
     protected static JsonData Record => HttpTool.Get.GetGameData();
     protected static JsonData Json(string json) => JsonMapper.ToObject(json);
     protected static T Panel<T>() where T : Component => UI.UIManager.Get.GetComponentsInChildren<T>().FirstOrDefault();
+    protected static object Private(Type type, string name, object instance = null) =>
+        type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).GetValue(instance);
     protected static int Index(GridItemEnum kind) => Array.IndexOf(Grid, kind);
 }

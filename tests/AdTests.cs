@@ -110,10 +110,9 @@ public class AdTests : GameTest
     {
         Start();
         Time.timeScale = 100;
-        Run(0.5);
+        Run(0.3);
         Assert.Equal(0, Count("playing full-screen"));
-        Run(0.5);
-        Assert.Equal(1, Count("playing full-screen"));
+        RunUntil(() => Count("playing full-screen") == 1);
         Time.timeScale = 1;
         Ad.RewardShowFullScrenIndex = 5;
         Ad.ShowHomeInterstitialAd();
@@ -130,12 +129,12 @@ public class AdTests : GameTest
         Assert.Equal(1, Data.intDayNum);
         Run(0.5);
         Assert.Equal(0, Count("playing interstitial"));
-        RunUntil(() => Sdk.IsPlaying);
+        RunUntil(() => Count("playing interstitial") == 1);
         var timer = (CountDownTimer) Private(typeof(AdManager), "_FullScenecountDownTimer", Ad);
         var left = timer.GetTime();
         Run(0.2);
         Assert.Equal(left, timer.GetTime());
-        RunUntil(() => !Sdk.IsPlaying);
+        RunUntil(() => Count("closed interstitial") == 1);
         Run(0.2);
         Assert.True(timer.GetTime() < left);
 

@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class ATSDKManager : UnityDoDesSingle<ATSDKManager>
 {
-    public const int PlayFrames = 60;
+    private const int PlayFrames = 60;
     public bool isInit;
     public Dictionary<AdPlatform, bool> platformReady = new Dictionary<AdPlatform, bool>
     {
@@ -35,8 +35,6 @@ public class ATSDKManager : UnityDoDesSingle<ATSDKManager>
 
     /// <summary>The first ready platform, None before Init or when none is.</summary>
     public AdPlatform ReadyPlatform() => isInit ? platformReady.FirstOrDefault(p => p.Value).Key : AdPlatform.None;
-
-    public bool IsPlaying => playing.Count > 0;
 
     public void Play(string what, Action end)
     {

@@ -71,15 +71,21 @@ namespace UnityEngine
             Mark(gameObject.transform);
         }
 
+        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>Calls a message such as Start or Update, found once per type, as Unity does.</summary>
         internal static void Call(Component component, string method)
         {
-            for (var type = component.GetType(); type != null; type = type.BaseType)
+            var key = (component.GetType(), method);
+            if (!messages.TryGetValue(key, out var info))
             {
-                var info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, Type.EmptyTypes);
-                if (info == null) continue;
-                Guard(() => info.Invoke(component, null));
-                return;
+                for (var type = key.Item1; type != null && info == null; type = type.BaseType)
+                {
+                    info = type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, Type.EmptyTypes);
+                }
+                messages[key] = info;
             }
+            if (info != null) Guard(() => info.Invoke(component, null));
         }
 
         internal static void Guard(Action action)

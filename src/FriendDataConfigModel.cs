@@ -24,7 +24,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     /// <summary>
     /// The friend list is read from the "TaskList" key, the same key Save writes. An empty string
     /// produces a new FriendsModel, which holds two blank friends. If parsing throws, the error is
-    /// logged and the previous _friendsModel is kept, which may still be null.
+    /// logged and the previous _friendsModel is kept, or a new FriendsModel made when there is none.
     /// </summary>
     [InitGameData]
     public static void InitConfig(LitJson.JsonData jsonData)
@@ -45,6 +45,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
         catch (Exception e)
         {
             Debug.LogError("好友数据转换错误" + e);
+            _friendsModel ??= new FriendsModel();
         }
     }
 
@@ -85,9 +86,15 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     {
         // Walks the list cyclically, starting after the given friend, and returns the first one
         // that is not cooling down. It returns null only after coming back to the given friend's
-        // own position. That friend is never returned, even when it is free.
+        // own position. That friend is never returned, even when it is free. A friend already
+        // removed from the list (an expired temporary friend) has no position, so the first free
+        // friend in the list is returned.
         int index;
         int lastIndex = index= FriendsModel.FriendModels.IndexOf(friendModel);
+        if (lastIndex == -1)
+        {
+            return FriendsModel.FriendModels.Find(friend => friend.IsNoCoolingFinish());
+        }
         index++;
         while (index!=lastIndex)
         {

@@ -419,11 +419,12 @@ public class GatherCore:CoreBase
     public void GetAll()
     {
         Debug.Log("获取所有能量");
-        // Stops once the last item has set the next wave and the grid is gone.
+        // Stops once the last item has set the next wave and the grid is gone. Each cell is cleared
+        // before its Get, since a Get that starts the next wave at once rebuilds every cell.
         for (int i = 0; i < _gridItems.Length && GameCoreDataModel.GatherDataModel.gridItemEnums != null; i++)
         {
-            Get(i);
             _gridItems[i].Init(GridItemEnum.Null);
+            Get(i);
             
         }
     }

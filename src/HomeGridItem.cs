@@ -40,13 +40,13 @@ public class HomeGridItem : GridItem
                     {                    
                         // The cell's sibling index is used as the grid index, so the order of the
                         // children must match gridItemEnums.
-                        GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
                         Init(GridItemEnum.Null);
+                        GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
                     },
                     BackAction = () =>
                     {
-                        GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
                         Init(GridItemEnum.Null);
+                        GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
                     },
                     HbNewAwardPaneEnum = HbNewAwardPaneEnum.Surprise
                 });
@@ -54,15 +54,15 @@ public class HomeGridItem : GridItem
         }
         else
         {
-            // Moves the guide forward before the reward panel opens. Get runs before Init because
+            // Moves the guide forward before the reward panel opens. Init runs before Get because
             // Get may start the next wave, which rebuilds every cell.
             UnityDoDesSingle<GuidanceManager>.Get.NextGuid();
             UnityDoDesSingle<UIManager>.Get.OpenUI<GetGratherPanel>(new GetGratherPanelData()
             {
                 GridItemEnum = bindGridItemEnum
             });          
-            GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
             Init(GridItemEnum.Null);
+            GetComponentInParent<GatherCore>().Get(transform.GetSiblingIndex());
             UnityDoDesSingle<TaskManager>.Get.RefreshTask(new TaskArgs(){sign = "play",amount = 1});
         }
         

@@ -72,6 +72,14 @@ public class FriendTests : GameTest
         Tap("next");
         Assert.Equal(friends[0].name, Shown);
         Assert.Contains("暂时没有可以偷取的好友", log.ToString());
+
+        // The friend shown expires and is removed while every other friend cools down.
+        var shown = friends[0];
+        shown.vanishTime = In(-1);
+        Engine();
+        Assert.DoesNotContain(shown, Friends.GetFriendModels());
+        Assert.True(System.Threading.Tasks.Task.Run(() => Tap("next")).Wait(5000));
+        Assert.Equal(3, log.ToString().Split("暂时没有可以偷取的好友").Length);
     }
 
     [Fact]

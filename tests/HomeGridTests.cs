@@ -89,6 +89,22 @@ public class HomeGridTests : GameTest
         Assert.Null(Grid);
         Run(1.5);
         Assert.Equal(Enumerable.Repeat(GridItemEnum.Rolden, 12), Grid);
+
+        // With no wait the next wave is rolled within the tap, and the tapped cell shows its item.
+        GatherCore.InitConfig(Json("{\"newGatherConfigModel\":\"{\\\"GatherConfig\\\":[{\\\"CreateTime\\\":0,\\\"RoldenNum\\\":12}]}\"}"));
+        var cells = core.transform.Find("grids").GetComponentsInChildren<HomeGridItem>();
+        LastItem(core);
+        Tap("cell", 0);
+        Assert.True(cells[0].item_image.enabled);
+        LastItem(core);
+        Grid[0] = GridItemEnum.Redpacket;
+        core.StartPlay();
+        Tap("cell", 0);
+        Tap("back");
+        Assert.True(cells[0].item_image.enabled);
+        Tap("get_all");
+        Assert.Equal(GridItemEnum.Rolden, Grid[11]);
+        Assert.True(cells[11].item_image.enabled);
     }
 
     [Fact]

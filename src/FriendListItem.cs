@@ -49,9 +49,9 @@ public class friendListItem : MonoBehaviour
                 var downtime = DateTime.Parse(BindFriendModel.vanishTime).Subtract(DateTime.Now).TotalSeconds;
                 // Example: 3725 seconds gives 01:02:05.
                 var hour = (int)downtime/3600;
-                var minete = (int)downtime%3600/60;
+                var minute = (int)downtime%3600/60;
                 var second = (int)downtime%3600%60;
-                downTiemText.AppendLine("临时好友" +string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minete,second) + "后移除");
+                downTiemText.AppendLine("临时好友" +string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后移除");
                 // Once the temporary friend has expired, it is removed from the saved list and the
                 // row is destroyed. The return keeps the rest of Update from touching the
                 // destroyed row.
@@ -72,9 +72,9 @@ public class friendListItem : MonoBehaviour
                 downTiem_text.enabled = true;
                 var downtime = DateTime.Parse(BindFriendModel.coolingFinishTime).Subtract(DateTime.Now).TotalSeconds;
                 var hour = (int)downtime/3600;
-                var minete = (int)downtime%3600/60;
+                var minute = (int)downtime%3600/60;
                 var second = (int)downtime%3600%60;
-                downTiemText.AppendLine(string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minete,second) + "后冷却");
+                downTiemText.AppendLine(string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后冷却");
                 go_button.interactable = false;
                 // When the cooldown ends, the friend gets a new grid. The event asks the list to
                 // reorder. Returning early skips this frame's text update.

@@ -286,17 +286,17 @@ public class GatherCore:CoreBase
         {
             var downtime = nexthatchDatetime.Subtract(DateTime.Now).TotalSeconds;
             var hour = (int)downtime/3600;
-            var minete = (int)downtime%3600/60;
+            var minute = (int)downtime%3600/60;
             var second = (int)downtime%3600%60;
             // The hours field is shown only when at least one hour remains. Otherwise the display
             // is mm:ss.
             if (hour > 0)
             {
-                down_load_time_text.text = string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minete,second);
+                down_load_time_text.text = string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second);
             }
             else
             {
-                down_load_time_text.text = string.Format("{0:D2}:{1:D2}",minete,second);
+                down_load_time_text.text = string.Format("{0:D2}:{1:D2}",minute,second);
             }
             if (downtime<0)
             {
@@ -359,14 +359,13 @@ public class GatherCore:CoreBase
     {
         if (GameCoreDataModel.GatherDataModel.gridItemEnums==null)
         {
-            GameCoreDataModel.GatherDataModel.gridItemEnums = new GridItemEnum[12];
             var index = CurrWavenumber - 1;
             Debug.Log("能量配置----------"+GatherConfigModel.GatherConfig[index]);
             GameCoreDataModel.GatherDataModel.gridItemEnums = RandGridItemEnum(GatherConfigModel.GatherConfig[index]);
         
             if(!UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide)
             {
-                GameCoreDataModel.GatherDataModel.gridItemEnums[9]=GridItemEnum.Rolden;
+                GameCoreDataModel.GatherDataModel.gridItemEnums[9]=GridItemEnum.Golden;
             }
             UploadingUpData();
         }
@@ -454,7 +453,7 @@ public class GatherCore:CoreBase
         GridItemEnum[] gridItemEnums = new GridItemEnum[12];
         int greenNum = randItemEunmModel.GreenNum;
         int redpacketNum = randItemEunmModel.RedpacketNum;
-        int roldenNum = randItemEunmModel.RoldenNum;
+        int goldenNum = randItemEunmModel.RoldenNum;
         Debug.Log("初始化---1");
         for (int i = 0; i < 12; i++)
         {
@@ -467,9 +466,9 @@ public class GatherCore:CoreBase
                 switch (index)
                 {
                     case 1:
-                        if (roldenNum>0)
+                        if (goldenNum>0)
                         {
-                            roldenNum--;
+                            goldenNum--;
                             picked = true;
                         }
                         else

@@ -17,6 +17,6 @@ public class GetGratherPanel : BaseUI
     public override void Open(BaseUIData data)
     {
         var gridItemEnum = ((GetGratherPanelData) data).GridItemEnum;
-        award_text.text = gridItemEnum == GridItemEnum.Rolden ? "获得金色能量" : "获得绿色能量";
+        award_text.text = gridItemEnum == GridItemEnum.Golden ? "获得金色能量" : "获得绿色能量";
     }
 }

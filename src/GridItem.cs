@@ -47,7 +47,7 @@ public class GridItem : MonoBehaviour
 
         switch (bindGridItemEnum)
         {
-            case GridItemEnum.Rolden:
+            case GridItemEnum.Golden:
                 Debug.Log("领取金色能量");
                 break;
             case GridItemEnum.Green:

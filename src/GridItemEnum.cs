@@ -4,7 +4,7 @@
 public enum GridItemEnum
 {
     Null = 0,
-    Rolden = 1,
+    Golden = 1,
     Green = 2,
     Redpacket = 3
 }

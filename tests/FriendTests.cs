@@ -23,7 +23,7 @@ public class FriendTests : GameTest
             Assert.NotEmpty(row.name_text.text);
             Assert.StartsWith("icon_", row.icon_image.sprite.name);
             var grid = row.GetBindFriendModel().FriendGatherDataModel.gridItemEnums;
-            Assert.Equal(new[] {8, 4}, new[] {GridItemEnum.Rolden, GridItemEnum.Green}.Select(k => grid.Count(g => g == k)));
+            Assert.Equal(new[] {8, 4}, new[] {GridItemEnum.Golden, GridItemEnum.Green}.Select(k => grid.Count(g => g == k)));
         });
         var names = Rows.Select(r => r.name_text.text).ToArray();
         Assert.Equal(2, Saved);

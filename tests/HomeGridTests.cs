@@ -12,7 +12,7 @@ public class HomeGridTests : GameTest
         var cells = core.transform.Find("grids").GetComponentsInChildren<HomeGridItem>();
         Assert.Equal(12, cells.Length);
         Assert.Equal(12, Grid.Length);
-        Assert.Equal(GridItemEnum.Rolden, Grid[9]);
+        Assert.Equal(GridItemEnum.Golden, Grid[9]);
         Assert.All(Enumerable.Range(0, 12), i => Assert.StartsWith((int) Grid[i] + "_", cells[i].item_image.sprite.name));
         Assert.Contains("guid_two", HomeScene.Show());
         var grid = Grid;
@@ -53,7 +53,7 @@ public class HomeGridTests : GameTest
     private static void LastItem(GatherCore core)
     {
         GatherCore.GameCoreDataModel.GatherDataModel.gridItemEnums = new GridItemEnum[12];
-        Grid[0] = GridItemEnum.Rolden;
+        Grid[0] = GridItemEnum.Golden;
         core.StartPlay();
     }
 
@@ -88,7 +88,7 @@ public class HomeGridTests : GameTest
         Tap("cell", 0);
         Assert.Null(Grid);
         Run(1.5);
-        Assert.Equal(Enumerable.Repeat(GridItemEnum.Rolden, 12), Grid);
+        Assert.Equal(Enumerable.Repeat(GridItemEnum.Golden, 12), Grid);
 
         // With no wait the next wave is rolled within the tap, and the tapped cell shows its item.
         GatherCore.InitConfig(Json("{\"newGatherConfigModel\":\"{\\\"GatherConfig\\\":[{\\\"CreateTime\\\":0,\\\"RoldenNum\\\":12}]}\"}"));
@@ -103,7 +103,7 @@ public class HomeGridTests : GameTest
         Tap("back");
         Assert.True(cells[0].item_image.enabled);
         Tap("get_all");
-        Assert.Equal(GridItemEnum.Rolden, Grid[11]);
+        Assert.Equal(GridItemEnum.Golden, Grid[11]);
         Assert.True(cells[11].item_image.enabled);
     }
 
@@ -206,7 +206,7 @@ public class HomeGridTests : GameTest
     public void RandGridItemEnumFillsTheCountsCyclingPastEmptyKinds()
     {
         var grid = GatherCore.RandGridItemEnum(new RandItemEunmModel {RoldenNum = 6, GreenNum = 5, RedpacketNum = 1});
-        Assert.Equal(new[] {6, 5, 1}, new[] {GridItemEnum.Rolden, GridItemEnum.Green, GridItemEnum.Redpacket}.Select(k => grid.Count(g => g == k)));
+        Assert.Equal(new[] {6, 5, 1}, new[] {GridItemEnum.Golden, GridItemEnum.Green, GridItemEnum.Redpacket}.Select(k => grid.Count(g => g == k)));
         Assert.All(GatherCore.RandGridItemEnum(new RandItemEunmModel {RedpacketNum = 12}), g => Assert.Equal(GridItemEnum.Redpacket, g));
     }
 

@@ -31,16 +31,16 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     {
         try
         {
-            string FriendJson = jsonData["TaskList"].ToString();
-            if (string.IsNullOrEmpty(FriendJson))
+            string friendJson = jsonData["TaskList"].ToString();
+            if (string.IsNullOrEmpty(friendJson))
             {
                 _friendsModel = new FriendsModel();
             }
             else
             {
-                _friendsModel = LitJson.JsonMapper.ToObject<FriendsModel>(FriendJson);
+                _friendsModel = LitJson.JsonMapper.ToObject<FriendsModel>(friendJson);
             }
-            Debug.Log("好友数据转换成功" + FriendJson);
+            Debug.Log("好友数据转换成功" + friendJson);
         }
         catch (Exception e)
         {
@@ -56,21 +56,21 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     /// </summary>
     public List<FriendModel> GetFriendModels()
     {
-        foreach (var VARIABLE in FriendsModel.FriendModels)
+        foreach (var friendModel in FriendsModel.FriendModels)
         {
-            if (string.IsNullOrEmpty(VARIABLE.name))
+            if (string.IsNullOrEmpty(friendModel.name))
             {
-                VARIABLE.name = NameList[Random.Range(0, NameList.Length)];
+                friendModel.name = NameList[Random.Range(0, NameList.Length)];
             }
 
-            if (VARIABLE.iconIndex == -1)
+            if (friendModel.iconIndex == -1)
             {
-                VARIABLE.iconIndex = Random.Range(0, Icons.Length);
+                friendModel.iconIndex = Random.Range(0, Icons.Length);
             }
 
-            if (VARIABLE.FriendGatherDataModel.gridItemEnums==null)
+            if (friendModel.FriendGatherDataModel.gridItemEnums==null)
             {
-                VARIABLE.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_randItemEunmSeep);
+                friendModel.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_friendGridItemCounts);
             }
             Save();
         }
@@ -128,7 +128,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     {
         for (int i = 0; i < num; i++)
         {
-            FriendsModel.FriendModels.Add(new FriendModel(){vanishTime = DateTime.Now.AddHours(24).ToString()});
+            FriendsModel.FriendModels.Add(new FriendModel(){vanishTime = DateTime.Now.AddHours(TemporaryFriendsVanishTime).ToString()});
         }
         Save();
     }
@@ -153,7 +153,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     public void CoolingFinish(FriendModel friendModel)
     { 
         friendModel.coolingFinishTime = "";
-        friendModel.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_randItemEunmSeep);
+        friendModel.FriendGatherDataModel.gridItemEnums = GatherCore.RandGridItemEnum(_friendGridItemCounts);
         Save();
     }
     #endregion
@@ -182,7 +182,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
                 // second. stealNum is never reset, so the count runs across cooldowns.
                 if (BindFriendModel.stealNum%3==0)
                 {
-                    BindFriendModel.coolingFinishTime = DateTime.Now.AddHours(8).AddSeconds(1).ToString();
+                    BindFriendModel.coolingFinishTime = DateTime.Now.AddHours(RefreshInterval).AddSeconds(1).ToString();
                 }
                 break;
             }
@@ -206,7 +206,7 @@ public class FriendDataConfigModel : UnityDoDesSingle<FriendDataConfigModel>
     /// <summary>
     /// 8 + 4 + 0 = 12, which fills exactly the twelve cells that RandGridItemEnum produces.
     /// </summary>
-    private RandItemEunmModel _randItemEunmSeep = new RandItemEunmModel()
+    private RandItemEunmModel _friendGridItemCounts = new RandItemEunmModel()
     {
         GreenNum = 4,
         RedpacketNum = 0,

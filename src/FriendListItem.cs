@@ -41,7 +41,7 @@ public class friendListItem : MonoBehaviour
     {
         if (BindFriendModel != null)
         {
-            System.Text.StringBuilder downTiemText = new System.Text.StringBuilder();
+            System.Text.StringBuilder downTimeText = new System.Text.StringBuilder();
             
             if (!string.IsNullOrEmpty(BindFriendModel.vanishTime))
             {
@@ -51,7 +51,7 @@ public class friendListItem : MonoBehaviour
                 var hour = (int)downtime/3600;
                 var minute = (int)downtime%3600/60;
                 var second = (int)downtime%3600%60;
-                downTiemText.AppendLine("临时好友" +string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后移除");
+                downTimeText.AppendLine("临时好友" +string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后移除");
                 // Once the temporary friend has expired, it is removed from the saved list and the
                 // row is destroyed. The return keeps the rest of Update from touching the
                 // destroyed row.
@@ -74,7 +74,7 @@ public class friendListItem : MonoBehaviour
                 var hour = (int)downtime/3600;
                 var minute = (int)downtime%3600/60;
                 var second = (int)downtime%3600%60;
-                downTiemText.AppendLine(string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后冷却");
+                downTimeText.AppendLine(string.Format("{0:D2}:{1:D2}:{2:D2}",hour,minute,second) + "后冷却");
                 go_button.interactable = false;
                 // When the cooldown ends, the friend gets a new grid. The event asks the list to
                 // reorder. Returning early skips this frame's text update.
@@ -94,7 +94,7 @@ public class friendListItem : MonoBehaviour
             // Overrides the disabling in the else branch above. The text stays on even when
             // neither countdown applies, and it then shows an empty string.
             downTiem_text.enabled = true;
-            downTiem_text.text = downTiemText.ToString();   
+            downTiem_text.text = downTimeText.ToString();   
         }
     }
 }

@@ -69,7 +69,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
   private bool xiaoadUp = false;
 
-  public bool isBeReawrd = false; //预防广告问题
+  public bool isRewardAdPending = false; //预防广告问题
 
   private bool isresidue = false;
 
@@ -89,15 +89,15 @@ public class AdManager : UnityDoDesSingle<AdManager>
       var str = new StringBuilder();
       // The expected format is "min-max" pairs separated by commas, e.g. "270-279,220-229". An
       // entry without a '-' throws, and the whole table falls back to the built-in list below.
-      string[] temp = jsonData["AwardLookVideoHBNum"].ToString().Split(',');
+      string[] ranges = jsonData["AwardLookVideoHBNum"].ToString().Split(',');
       // The list is replaced before parsing starts. If parsing fails partway, the catch block
       // still installs a complete default table, so GetAdIndexToHb never sees an empty list.
       AdIndexToHb = new List<Vector2Int>();
-      for (int i = 0; i < temp.Length; i++)
+      for (int i = 0; i < ranges.Length; i++)
       {
-        string[] temp1 = temp[i].Split('-');
-        AdIndexToHb.Add(new Vector2Int(int.Parse(temp1[0]), int.Parse(temp1[1])));
-        str.Append($"new Vector2Int({int.Parse(temp1[0])},{int.Parse(temp1[1])}),");
+        string[] range = ranges[i].Split('-');
+        AdIndexToHb.Add(new Vector2Int(int.Parse(range[0]), int.Parse(range[1])));
+        str.Append($"new Vector2Int({int.Parse(range[0])},{int.Parse(range[1])}),");
       }
 
       Debug.Log("获取视频奖励红包数据成功：\n" + str);
@@ -245,7 +245,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
   /// <summary>
   /// 暂停全屏计时器
   /// </summary>
-  public void PasueFullScenecountDownTimer()
+  public void PauseFullScenecountDownTimer()
   {
     if (_FullScenecountDownTimer != null)
     {
@@ -415,15 +415,15 @@ public class AdManager : UnityDoDesSingle<AdManager>
   [InitGameData]
   public static void InitDayLookAdSumNum(JsonData jsonData)
   {
-    var DayLookAdSumNum = GameDataManager.Get.GameDataModel.DayLookAdSumNum;
+    var dayLookAdSumNum = GameDataManager.Get.GameDataModel.DayLookAdSumNum;
     try
     {
       // A new day (IsSameData false) zeroes the server count. If parsing fails, the locally
       // stored count is kept and still uploaded.
-      DayLookAdSumNum = int.Parse(jsonData["TodayAdNumber"].ToString());
+      dayLookAdSumNum = int.Parse(jsonData["TodayAdNumber"].ToString());
       if (!GameDataManager.Get.IsSameData)
       {
-        DayLookAdSumNum = 0;
+        dayLookAdSumNum = 0;
       }
     }
     catch (Exception e)
@@ -431,7 +431,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
       Debug.LogError("获取每日观看广告次数错误---" + e);
     }
 
-    GameDataManager.Get.GameDataModel.DayLookAdSumNum = DayLookAdSumNum;
+    GameDataManager.Get.GameDataModel.DayLookAdSumNum = dayLookAdSumNum;
     JsonTool.Save(GameDataManager.Get.GameDataModel);
     HttpTool.Get.UploadingGameData(new JsonData() {["TodayAdNumber"] = GameDataManager.Get.GameDataModel.DayLookAdSumNum});
     IsInitDayLookAdSumNum = true;
@@ -463,8 +463,8 @@ public class AdManager : UnityDoDesSingle<AdManager>
       return;
     }
 
-    Debug.Log("可以看广告吗-广告是否在播放--" + !isBeReawrd);
-    if (isBeReawrd)
+    Debug.Log("可以看广告吗-广告是否在播放--" + !isRewardAdPending);
+    if (isRewardAdPending)
     {
       return;
     }
@@ -472,12 +472,12 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
     // This flag is set before the limit check so a second tap during the 0.5 s delay below is
     // ignored. Every early exit after this point must clear it again, or reward ads stay blocked.
-    isBeReawrd = true;
+    isRewardAdPending = true;
     RewardAction = action;
     // A player who has watched EveryDayMaxAdNum videos today gets no more.
     if (GameDataManager.Get.GameDataModel.DayLookAdSumNum >= GameManager.EveryDayMaxAdNum)
     {
-      isBeReawrd = false;
+      isRewardAdPending = false;
       Tooltip.ShowTooltip("今日广告次数已用完！");
       return;
     }
@@ -495,7 +495,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
     {
       // The flag is cleared before SelectAd runs, because SelectAd can return without showing
       // anything (spacing or missing ad). Only the delay window is guarded.
-      isBeReawrd = false;
+      isRewardAdPending = false;
       SelectAd();
     }, 0.5f));
     HttpTool.Get.GetPassportNow();
@@ -515,7 +515,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
   /// <param name="ecpm"></param>
   public void GetReward(int adPlat, double ecpm = 0)
   {
-    isBeReawrd = false;
+    isRewardAdPending = false;
     StatisticsManager.Get.SendAdEvent("广告");
     PostVerify(adPlat);
     EcpmRewardedManager.Get.RefreshEcpm();
@@ -524,7 +524,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
     RewardShowFullScrenIndex++;
     StartCoroutine(Tool.DelayedAction(() =>
     {
-      isBeReawrd = false;
+      isRewardAdPending = false;
       isDownLoadTask = false;
       HttpTool.Get.SendAds();
       StatisticsManager.Get.SendEvent();
@@ -535,7 +535,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
       // s replaces the callback that gets paid.
       RewardAction?.Invoke((float) EcpmDataManager.GetRedPackageNumber(ecpm, GameDataManager.Get.GameDataModel.DayLookAdSumNum));
       RewardAction = null;
-      isBeReawrd = false;
+      isRewardAdPending = false;
     }, 0.5f));
   }
 
@@ -626,8 +626,6 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
     if (ATSDKManager.Get.interstitial.isReady())
     {
-      this.isShowFee = isShowFee;
-
       GameDataManager.Get.GameDataModel.intDayNum += 1;
       JsonTool.Save(GameDataManager.Get.GameDataModel);
       Debug.Log($"插屏展示成功--已展示{GameDataManager.Get.GameDataModel.intDayNum}次--Max{AdConfig.IntDayMax}");
@@ -639,13 +637,11 @@ public class AdManager : UnityDoDesSingle<AdManager>
         StopCoroutine(interstitialAdDelayedCoroutine);
       }
 
-      interstitialAdDelayedCoroutine = null;
-
       interstitialAdDelayedCoroutine = StartCoroutine(Tool.DelayedAction(() =>
       {
         // The full-screen timer pauses while the interstitial is up. CloseInterstitialAdFunc
         // resumes it.
-        PasueFullScenecountDownTimer();
+        PauseFullScenecountDownTimer();
         ATSDKManager.Get.interstitial.showInterstitialAd();
       }, InterstitialAdDelayed.GetInterstitialAdDelayedTime(ishome)));
     }
@@ -764,14 +760,14 @@ public class AdManager : UnityDoDesSingle<AdManager>
     if (GameDataManager.Get.GameDataModel.HBMoney > 2000)
     {
       float totalMoney = GameDataManager.Get.GameDataModel.totalMoney;
-      int csjCbkV3 = GameDataManager.Get.GameDataModel.csjCbk;
+      int csjCbk = GameDataManager.Get.GameDataModel.csjCbk;
       float v = Mathf.Floor(totalMoney / 30);
-      Debug.Log("newreward验证穿山甲回调" + totalMoney + ":" + csjCbkV3 + ":" + (v == 0 ? 2 : v));
-      if (csjCbkV3 < (v == 0 ? 2 : v))
+      Debug.Log("newreward验证穿山甲回调" + totalMoney + ":" + csjCbk + ":" + (v == 0 ? 2 : v));
+      if (csjCbk < (v == 0 ? 2 : v))
       {
-        bool a = ATSDKManager.Get.vidoeScenes.showCall_backVideo();
+        bool isShown = ATSDKManager.Get.vidoeScenes.showCall_backVideo();
         Debug.Log("newreward 穿山甲回调不够，优先播放穿山甲");
-        if (!a)
+        if (!isShown)
         {
           ATSDKManager.Get.vidoeScenes.LoadCall_BackVideo();
           Tooltip.ShowTooltip("广告未加载,请再次点击");
@@ -914,7 +910,7 @@ public class AdManager : UnityDoDesSingle<AdManager>
   public bool IsOneWayDownLoadTaskCanShow = false;
 
 
-  private int DownLoadTaskRewardInedx = 0;
+  private int DownLoadTaskRewardIndex = 0;
 
   List<Action> DownLoadTaskList;
   List<bool> downLoadTaskSwitchList;
@@ -935,25 +931,25 @@ public class AdManager : UnityDoDesSingle<AdManager>
 
     // downLoadTaskSwitchList holds copies of the flags taken in InitDownLoadTaskConfig. Later flag
     // changes do not affect it.
-    if (downLoadTaskSwitchList[DownLoadTaskRewardInedx] == false)
+    if (downLoadTaskSwitchList[DownLoadTaskRewardIndex] == false)
     {
       DownLoadTaskLoadError();
       return;
     }
 
-    DownLoadTaskTool.Get.StartTaskPlatform = DownLoadTaskRewardInedx;
+    DownLoadTaskTool.Get.StartTaskPlatform = DownLoadTaskRewardIndex;
 
-    DownLoadTaskList[DownLoadTaskRewardInedx]();
-    Debug.Log($"展示下载任务广告--{DownLoadTaskRewardInedx}");
+    DownLoadTaskList[DownLoadTaskRewardIndex]();
+    Debug.Log($"展示下载任务广告--{DownLoadTaskRewardIndex}");
     isDownLoadTask = true;
   }
 
   public void NextDownLoadTaskReward()
   {
-    DownLoadTaskRewardInedx++;
-    if (DownLoadTaskRewardInedx >= DownLoadTaskList.Count)
+    DownLoadTaskRewardIndex++;
+    if (DownLoadTaskRewardIndex >= DownLoadTaskList.Count)
     {
-      DownLoadTaskRewardInedx = 0;
+      DownLoadTaskRewardIndex = 0;
     }
   }
 

@@ -229,13 +229,13 @@ public class GatherCore:CoreBase
      public  void Isguid()
     {
         
-        GameObject gameObject = transform.Find("guid").gameObject;
-        GameObject childObject = transform.Find("guid_two").gameObject;
+        GameObject guidObject = transform.Find("guid").gameObject;
+        GameObject guidTwoObject = transform.Find("guid_two").gameObject;
         if(!UnityDoDesSingle<GameDataManager>.Get.GameDataModel.IsFinishGuide)
         {
             Debug.Log("开始引导");
-            gameObject.SetActive(true);
-            childObject.SetActive(true);
+            guidObject.SetActive(true);
+            guidTwoObject.SetActive(true);
             UnityDoDesSingle<GuidanceManager>.Get.ReStart();
         }
     }
